@@ -125,13 +125,12 @@ namespace TrafficAppXamarin.Models
 
         private string GetIconBaseName()
         {
-            // This check runs before lowercasing and is case-sensitive, so "Roadworks" misses it,
-            // matches no later test and falls back to usincident. A null IncidentType passes this
-            // check but throws at ToLower.
-            if (IncidentType == "roadworks" || IncidentType == "roadwork")
-                return "usroadwork";
-
+            // Every test runs on the lowercased type, so "Roadworks" matches too. A null
+            // IncidentType throws at ToLower.
             string type = IncidentType.ToLower();
+
+            if (type == "roadworks" || type == "roadwork")
+                return "usroadwork";
 
             if (type == "accident")
                 return "usambulance";
