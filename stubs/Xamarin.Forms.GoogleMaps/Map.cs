@@ -87,10 +87,11 @@ namespace Xamarin.Forms.GoogleMaps.Clustering
 {
     public class ClusteredMap : Map
     {
-        // Clustering itself is drawn by the renderer; this stand-in only records the request.
+        // Clustering itself is drawn by the renderer; this stand-in only records the request. The app
+        // calls it through its own subclass.
         public bool ClusterRequested { get; private set; }
 
-        public void ClusterPins()
+        protected void ClusterPins()
         {
             ClusterRequested = true;
         }

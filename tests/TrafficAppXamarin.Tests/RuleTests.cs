@@ -60,18 +60,18 @@ namespace TrafficAppXamarin.Tests
         }
 
         [Fact]
-        public void DataStoreReadsTheFeedOnlyWhenForcedOrEmpty()
+        public async Task DataStoreReadsTheFeedOnlyWhenForcedOrEmpty()
         {
             var store = new TrafficIncidentDataStore();
             App.FeedUrl = TestFeed.Url;
             TestFeed.Json = TestFeed.Incidents(("Accident", 1, 51.5));
-            var first = Task.Run(() => store.GetItemsAsync(false)).Result;
+            var first = await store.GetItemsAsync(false);
             Assert.Single(first);
 
             TestFeed.Json = TestFeed.Incidents(("Flooding", 2, 51.5), ("Fog", 3, 51.6));
 
-            Assert.Same(first, Task.Run(() => store.GetItemsAsync(false)).Result);
-            Assert.Equal(2, Task.Run(() => store.GetItemsAsync(true)).Result.Count());
+            Assert.Same(first, await store.GetItemsAsync(false));
+            Assert.Equal(2, (await store.GetItemsAsync(true)).Count());
         }
     }
 }
