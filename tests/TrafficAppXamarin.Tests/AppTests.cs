@@ -28,7 +28,7 @@ namespace TrafficAppXamarin.Tests
 
         ListView ListView => ListTab.RootPage.FindByName<ListView>("ItemsListView");
 
-        IEnumerable<string> Rows => ListView.ItemsSource.Cast<TrafficIncident>().Select(incident => incident.Title);
+        IEnumerable<TrafficIncident> Rows => ListView.ItemsSource.Cast<TrafficIncident>();
 
         void Start(string feed)
         {
@@ -52,10 +52,9 @@ namespace TrafficAppXamarin.Tests
         {
             Start(ThreeIncidents);
 
-            var incidents = ListView.ItemsSource.Cast<TrafficIncident>();
-            Assert.Equal(new[] { "Accident at 51.506", "Roadworks at 51.5145", "Congestion at 51.5232" }, incidents.Select(incident => incident.Title));
+            Assert.Equal(new[] { "Accident at 51.506", "Roadworks at 51.5145", "Congestion at 51.5232" }, Rows.Select(incident => incident.Title));
             // 0.41, 1.0 and 1.6 miles, rounded to whole miles.
-            Assert.Equal(new[] { "0 miles away", "1 mile away", "2 miles away" }, incidents.Select(incident => incident.DistanceLabel));
+            Assert.Equal(new[] { "0 miles away", "1 mile away", "2 miles away" }, Rows.Select(incident => incident.DistanceLabel));
         }
 
         [Fact]
@@ -69,7 +68,7 @@ namespace TrafficAppXamarin.Tests
             Refresh();
             MessagingCenter.Unsubscribe<TrafficIncidentsViewModel>(this, "UPDATE");
 
-            Assert.Equal(new[] { "Flooding at 51.52" }, Rows);
+            Assert.Equal(new[] { "Flooding at 51.52" }, Rows.Select(incident => incident.Title));
             Assert.Equal(1, updates);
             Assert.StartsWith("Last updated ", ListTab.RootPage.FindByName<Label>("TitleLabelLastUpdate").Text);
         }
@@ -78,7 +77,7 @@ namespace TrafficAppXamarin.Tests
         public void SelectingARowOpensItsDetailPage()
         {
             Start(ThreeIncidents);
-            var incident = ListView.ItemsSource.Cast<TrafficIncident>().ElementAt(1);
+            var incident = Rows.ElementAt(1);
 
             ListView.SelectedItem = incident;
             HeadlessPlatform.Loop.RunUntilIdle();
