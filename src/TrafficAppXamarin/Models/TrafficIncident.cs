@@ -42,11 +42,10 @@ namespace TrafficAppXamarin.Models
         {
             get
             {
-                DateTime nw = DateTime.UtcNow;
                 // LastUpdated is subtracted from UtcNow without conversion, so it is treated as a
                 // UTC time. A future value gives a negative difference and falls into the first
                 // branch.
-                double timeDiff = (nw - LastUpdated).TotalSeconds;
+                double timeDiff = (DateTime.UtcNow - LastUpdated).TotalSeconds;
 
                 if (timeDiff < 60)
                     return "Updated moments ago";
@@ -71,7 +70,7 @@ namespace TrafficAppXamarin.Models
                     var months = Math.Round(timeDiff / 2592000);
                     if (months == 1)
                         return "Updated 1 month ago";
-                    return $"Updated {Math.Round(timeDiff / 2592000)} months ago";
+                    return $"Updated {months} months ago";
                 }
 
                 // Any difference of 365 days or more is counted in 365-day years.
