@@ -26,7 +26,7 @@ namespace TrafficAppXamarin.Views
             // The marker icon is the bundled image named by Item.IconName, with an empty label.
             Map.Pins.Add(new Xamarin.Forms.GoogleMaps.Pin
             {
-                Position = new Xamarin.Forms.GoogleMaps.Position(viewModel.Item.Latitude, viewModel.Item.Longitude),
+                Position = position,
                 Label = "",
                 Icon = Xamarin.Forms.GoogleMaps.BitmapDescriptorFactory.FromBundle(viewModel.Item.IconName)
             });
